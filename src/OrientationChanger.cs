@@ -1,6 +1,4 @@
 using UnityEngine;
-using NSUInterLBSAR.Scene;
-using NSUInterLBSAR.ApiUI;
 
 /// <summary>
 /// Switches between the landscape map view and the portrait camera view, and holds the monster

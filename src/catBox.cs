@@ -5,10 +5,8 @@ using UnityEngine;
 
 using System;
 
-using UnityEngine.Rendering;
 
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 using UnityEngine.EventSystems;
 

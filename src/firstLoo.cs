@@ -5,8 +5,6 @@ using System.Text;
 
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 
