@@ -114,9 +114,7 @@ public class PhysicsTest : MonoBehaviour
                         oldPosition = dest;
                     }
 
-                    // Points from the current position back to the previous one, so this is the
-                    // reverse of the drag direction.
-                    delta = oldPosition - dest;
+                    delta = dest - oldPosition;
 
                     oldPosition = dest;
 
