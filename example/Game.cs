@@ -51,6 +51,7 @@ public static class Game
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        var name = string.Join(" ", words.Skip(1));
         switch (words.FirstOrDefault())
         {
             case "wait":
@@ -65,11 +66,11 @@ public static class Game
                 if (Input.touchCount == 1) Input.touch = new Touch { phase = TouchPhase.Moved, position = new Vector2(Number(1), Number(2)), deltaPosition = new Vector2(Number(3), Number(4)), deltaTime = Engine.deltaTime };
                 break;
             case "tap":
-                foreach (var script in Live(words[1]).GetComponents<MonoBehaviour>()) script.GetType().GetMethod("OnMouseDown")?.Invoke(script, null);
+                foreach (var script in Live(name).GetComponents<MonoBehaviour>()) script.GetType().GetMethod("OnMouseDown")?.Invoke(script, null);
                 break;
             case "press":
                 var changer = GameObject.Find("OrientationChanger").GetComponent<OrientationChanger>();
-                var button = Live(words[1]);
+                var button = Live(name);
                 if (button.name == "txt_map_find")
                 {
                     button.SetActive(false);
@@ -88,10 +89,10 @@ public static class Game
                 WebCamTexture.deviceMirrored = bool.Parse(words[2]);
                 break;
             case "move":
-                Live(words[1]).transform.position = new Vector3(Number(2), Number(3), Number(4));
+                Live(string.Join(" ", words[1..^3])).transform.position = new Vector3(Number(words.Length - 3), Number(words.Length - 2), Number(words.Length - 1));
                 break;
             case "show":
-                if (words.Length > 1) Show(Live(words[1]));
+                if (words.Length > 1) Show(Live(name));
                 else foreach (var root in Engine.objects.Where(g => g.transform.parent == null && g.activeInHierarchy)) Show(root.transform, "");
                 return;
             default:
