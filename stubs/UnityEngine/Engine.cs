@@ -160,8 +160,7 @@ namespace UnityEngine
 
         internal void Sync()
         {
-            bool inScene = gameObject.activeInHierarchy;
-            if (inScene && !awoken)
+            if (gameObject.activeInHierarchy && !awoken)
             {
                 awoken = true;
                 Call("Awake");
