@@ -106,8 +106,7 @@ public class PhysicsTest : MonoBehaviour
                     dest.z = transform.position.z - Camera.main.transform.position.z;
                     dest = Camera.main.ScreenToWorldPoint(dest);
 
-                    // first is never cleared, so after the first press oldPosition carries over
-                    // between drags.
+                    // first is cleared on release, so each press starts from where it is made.
                     if (!first)
                     {
                         first = true;
@@ -122,6 +121,7 @@ public class PhysicsTest : MonoBehaviour
                 }
                 else
                 {
+                    first = false;
                     if (delta.magnitude > ThrowingForce)
                     {
                         Throw(delta * force);
@@ -214,9 +214,10 @@ public class PhysicsTest : MonoBehaviour
         if (col.gameObject.tag == "Monster")
         {
             txt_getcha.SetActive(true);
-            // Hides the monster without destroying it. ClearMonster destroys it when the view
-            // returns to landscape.
+            // Hides the monster and turns off its collider without destroying it, so it is hit once.
+            // ClearMonster destroys it when the view returns to landscape.
             col.gameObject.GetComponent<MeshRenderer>().enabled = false;
+            col.gameObject.GetComponent<Collider>().enabled = false;
             // catBox polls this flag to add its item to the inventory.
             orientationChanger.checkGetCha = true;
             StartCoroutine(ababAB());

@@ -58,6 +58,8 @@ public float aliveTime = 10;
 private bool upState = true;
 
 public bool areaOn = true;
+
+private static catBox tapped;
     
 
 void Awake()
@@ -113,9 +115,9 @@ void Awake()
             Destroy(gameObject);
         }
 
-        // Every live box polls the shared flag, but the first one to see it clears it, so only
-        // that box gets the item.
-        if (orienta.checkGetCha){
+        // Every live box polls the shared flag, but only the last tapped box clears it and gets
+        // the item.
+        if (orienta.checkGetCha && tapped == this){
             orienta.checkGetCha = false;
             inventory.AddItem(GetComponent<Item>());
             StartCoroutine(SetActiveObjInSecond(1f));
@@ -130,6 +132,7 @@ void Awake()
             // The sprite name picks the prefab in PhysicsTest.Reset, so it must be "rr", "bb" or
             // "yy".
             orienta.monsterName = GetComponent<Item>().spriteNeutral.name;
+            tapped = this;
 
             clickMessage.SetActive(true);
             GetComponent<AudioSource>().Play();

@@ -136,6 +136,7 @@ public class GameTests
         Assert.False(monster.GetComponent<MeshRenderer>().enabled);
         var pack = Get<Inventory>("Inventory").items;
         var caught = Assert.Single(pack).gameObject;
+        Assert.Equal("box_bb", caught.name);
         Assert.True(caught.activeInHierarchy);
 
         Game.Wait(1);
