@@ -220,10 +220,10 @@ public class PhysicsTest : MonoBehaviour
             col.gameObject.GetComponent<Collider>().enabled = false;
             // catBox polls this flag to add its item to the inventory.
             orientationChanger.checkGetCha = true;
-            StartCoroutine(ababAB());
+            StartCoroutine(ReturnToMapAfterGetcha());
         }
     }
-    private IEnumerator ababAB()
+    private IEnumerator ReturnToMapAfterGetcha()
     {
         yield return new WaitForSeconds(2);
         txt_getcha.SetActive(false);
