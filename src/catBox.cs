@@ -120,7 +120,7 @@ void Awake()
         if (orienta.checkGetCha && tapped == this){
             orienta.checkGetCha = false;
             inventory.AddItem(GetComponent<Item>());
-            StartCoroutine(SetActiveObjInSecond(1f));
+            StartCoroutine(DestroyObjInSecond(1f));
         }
             
     }
@@ -158,7 +158,7 @@ void Awake()
         }
         StartCoroutine("distanceFromAvata");
     }
-    private IEnumerator SetActiveObjInSecond(float second)
+    private IEnumerator DestroyObjInSecond(float second)
     {
         yield return new WaitForSeconds(second);
         Debug.Log("ar나오기");
